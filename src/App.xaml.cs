@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace StanIDE
+{
+    public partial class App : Application
+    {
+    }
+}
