@@ -534,7 +534,7 @@ namespace StanIDE
 
         string GetCmdStanDirectoryFromRegistry()
         {
-            return (new CRegSettings()).GetSetting_Renamed("Misc", "cmdstanlocation", "");
+            return CConfigReadOnlyZenrara.ConfigReadOnlyZenrara.CmdStanLocation;
         }
 
         bool IsCmdStanDirectoryFromRegistryExists()
@@ -2516,11 +2516,11 @@ namespace StanIDE
 
         private void Window_Closed(object sender, System.EventArgs e)
         {
-            CRegSettings theRC = new CRegSettings();
             // The file names are written after the window has closed. An empty name is stored as
             // "", which makes the next start open empty editors.
-            theRC.SaveSetting_Renamed(K_SectionStan, K_PreviousProgramFile, PreventNull(SyntaxProgram.Document.FileName));
-            theRC.SaveSetting_Renamed(K_SectionStan, K_PreviousDataFile, PreventNull(SyntaxData.Document.FileName));
+            CConfig.Config.PreviousProgramFile = PreventNull(SyntaxProgram.Document.FileName);
+            CConfig.Config.PreviousDataFile = PreventNull(SyntaxData.Document.FileName);
+            CConfig.Config.WriteConfiguration();
         } // Window_Closed()
 
 
@@ -2535,8 +2535,7 @@ namespace StanIDE
         {
             try
             {
-                CRegSettings theRC = new CRegSettings();
-                return theRC.GetSetting_Renamed(K_SectionStan, K_PreviousProgramFile, "");
+                return CConfig.Config.PreviousProgramFile;
             }
             catch (System.Exception)
             {
@@ -2549,8 +2548,7 @@ namespace StanIDE
         {
             try
             {
-                CRegSettings theRC = new CRegSettings();
-                return theRC.GetSetting_Renamed(K_SectionStan, K_PreviousDataFile, "");
+                return CConfig.Config.PreviousDataFile;
             }
             catch (System.Exception)
             {
