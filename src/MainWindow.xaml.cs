@@ -2150,10 +2150,10 @@ namespace StanIDE
 
                             if (index2 == -1)
                             {
-                                // TryParse is called without a culture here, so the current
-                                // culture's decimal separator applies. The first unparsable entry
-                                // empties the whole list and writes a message to LabelMsg.
-                                if (Double.TryParse(entries[index1], out d1) == false)
+                                // CmdStan writes its numbers with a dot whatever the culture, so
+                                // they are parsed in the invariant culture. The first unparsable
+                                // entry empties the whole list and writes a message to LabelMsg.
+                                if (Double.TryParse(entries[index1], NumberStyles.Float, CultureInfo.InvariantCulture, out d1) == false)
                                 {
                                     LabelMsg.Content = rr.xr("12178_Error: Expected the string to be a double, but it isn't.");
                                     return new List<CTrial2>();
@@ -2165,12 +2165,12 @@ namespace StanIDE
                             else
                             {
 
-                                if (Double.TryParse(entries[index1], out d1) == false)
+                                if (Double.TryParse(entries[index1], NumberStyles.Float, CultureInfo.InvariantCulture, out d1) == false)
                                 {
                                     LabelMsg.Content = rr.xr("12178_Error: Expected the string to be a double, but it isn't.");
                                     return new List<CTrial2>();
                                 }
-                                if (Double.TryParse(entries[index2], out d2) == false)
+                                if (Double.TryParse(entries[index2], NumberStyles.Float, CultureInfo.InvariantCulture, out d2) == false)
                                 {
                                     LabelMsg.Content = rr.xr("12178_Error: Expected the string to be a double, but it isn't.");
                                     return new List<CTrial2>();
