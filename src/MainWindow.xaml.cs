@@ -1983,7 +1983,8 @@ namespace StanIDE
             // The line break is appended as ordinary text, so only the "data file=" line itself
             // becomes read-only.
             SyntaxOptions.Document.AppendText(TextChangeTypes.Custom, Environment.NewLine);
-            AppendReadOnlyText(SyntaxOptions, DataFileEquals + GetDataFileName());
+            // The name is quoted, so a folder with a space in it stays one sampler argument.
+            AppendReadOnlyText(SyntaxOptions, DataFileEquals + "\"" + GetDataFileName() + "\"");
             SyntaxOptions.Focus();
             // The caret is moved to the start, so typing begins above the read-only data-file
             // line.
@@ -1998,8 +1999,8 @@ namespace StanIDE
             // least the length of that line break whenever it matches. With an empty options
             // editor, or a first line that already starts with "data file=", k is -1 or 0 and
             // nothing is rewritten. For example, with "method=sample\r\nnum_samples=1000\r\ndata
-            // file=a.data.R", everything from the last "\r\ndata file=" onward is cut off and then
-            // appended again with the current data file name.
+            // file=\"a.data.R\"", everything from the last "\r\ndata file=" onward is cut off and
+            // then appended again with the current data file name.
             int k = s.LastIndexOf(Environment.NewLine + DataFileEquals);
             if (k > 0)
             {
