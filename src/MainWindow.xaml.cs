@@ -1962,7 +1962,7 @@ namespace StanIDE
                         return false;
                     }
                 }
-                else return true;
+                else return false;
             }
             catch (System.Exception ex)
             {
