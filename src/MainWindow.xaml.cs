@@ -1256,10 +1256,9 @@ namespace StanIDE
         void ExitedHandlerForMake(object sender, System.EventArgs e)
         {
             // Exited handlers run on a thread-pool thread, not the UI thread, so every UI change
-            // goes through the dispatcher. CurrentOutputSyntaxEditor is a plain field and is
-            // cleared directly from this thread.
+            // goes through the dispatcher. CurrentOutputSyntaxEditor is cleared there too, by
+            // SetCurrentRunningProcess(null).
             InvokeSetCurrentRunningProcess(null);
-            CurrentOutputSyntaxEditor = null;
 
             // sender is the Process whose Exited event fired, so this exit code belongs to the
             // make run.
@@ -1316,7 +1315,6 @@ namespace StanIDE
         {
             string msg = "--------" + rr.xr("999999_End of Stan sampling") + "--------";
             InvokeSetCurrentRunningProcess(null);
-            CurrentOutputSyntaxEditor = null;
 
 
             int exitCode = ((Process)sender).ExitCode;
@@ -1357,6 +1355,9 @@ namespace StanIDE
         void SetCurrentRunningProcess(Process theCurrentRunningProcess)
         {
             CurrentRunningProcess = theCurrentRunningProcess;
+            // The output editor is cleared on the UI thread together with the process, so Stop
+            // never finds a recorded process without its editor.
+            if (theCurrentRunningProcess == null) CurrentOutputSyntaxEditor = null;
             // The Stop menu item is visible exactly while a process is recorded as running.
             MenuShow(MenuItemStop, CurrentRunningProcess != null);
         }
@@ -1365,7 +1366,6 @@ namespace StanIDE
         {
             string msg = "--------" + rr.xr("999999_End of summary") + "--------";
             InvokeSetCurrentRunningProcess(null);
-            CurrentOutputSyntaxEditor = null;
 
             int exitCode = ((Process)sender).ExitCode;
 
