@@ -503,8 +503,12 @@ namespace StanIDE
                 HideTabs();
 
                 // The program is saved before make runs, because make reads the .stan file from
-                // disk.
-                SaveProgramIfChanged();
+                // disk. A failed save stops the run, so a stale or missing file is never used.
+                if (SaveProgramIfChanged() != "")
+                {
+                    SetState(StateEnum.PreMake);
+                    return;
+                }
                 // The data editor is saved with its current file name, so the sampler's "data
                 // file=" argument points at current contents.
                 DocumentSaveFile(SyntaxData);
